@@ -1,0 +1,76 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class cam_spectator : MonoBehaviour
+{
+    public List<PlayerManager> players;
+    Transform target;
+    public Vector3 offset;
+
+    public Text player_name;
+    int index;
+
+    // Start is called before the first frame update
+    void Start()
+    {
+        //list up all players
+
+        PlayerManager[] playerList = (PlayerManager[])FindObjectsOfType(typeof(PlayerManager));
+        foreach (var item in playerList)
+        {
+            if(item.playerType==PlayerType.INNOCENT && !item.isLocalPlayer){
+                players.Add(item);
+            }
+        }
+        if(players.Count > 0){
+            target = players[index].transform;
+            player_name.text = players[index].player_name;
+        }
+ 
+        PlayerManager.localPlayer.GetComponent<DeadSystem>().dead_scene.SetActive(false);
+
+        //show the killer again
+
+        foreach (var item in playerList)
+        {
+            if(item.playerType==PlayerType.KILLER){
+                item.gameObject.SetActive(true);
+                break;
+            }
+        }
+        
+        
+    }
+
+    public void ChangeLeft(){
+        index--;
+        if(index < 0){
+            index = players.Count - 1;
+        }
+        target = players[index].transform;
+    }
+
+    public void ChangeRight(){
+        index++;
+        if(index >= players.Count){
+            index = 0;
+        }
+        target = players[index].transform;
+    }
+
+    void LateUpdate()
+    {
+        //Smoothly follow the target
+
+        if (target != null)
+        {
+            transform.position = Vector3.Lerp(transform.position, target.position + offset, 5 * Time.deltaTime);
+            
+            player_name.text = players[index].player_name;
+
+        }else{
+            player_name.text = "NO PLAYER";
+        }
+    }
+}
