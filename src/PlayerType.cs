@@ -1,0 +1,5 @@
+public enum PlayerType //Role of a player in the round
+{
+    INNOCENT,
+    KILLER
+}
