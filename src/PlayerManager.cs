@@ -181,6 +181,11 @@ public class PlayerManager : NetworkBehaviour
 
     [Command]void CmdSetIngame(){
         Ingame = true;
+        foreach(Match x in Matchmaker.Instance.matches){
+            if(x.room_id == matchID){
+                x.StartGameSet(); //the round has begun, so the match takes no one else
+            }
+        }
     }
 
     [Command]
