@@ -30,9 +30,9 @@ public class cam_spectator : MonoBehaviour
  
         PlayerManager.localPlayer.GetComponent<DeadSystem>().dead_scene.SetActive(false);
 
-        //show the killer again
+        //show the killer again, the dead scene hid it so it is looked for among inactive players too
 
-        foreach (var item in playerList)
+        foreach (PlayerManager item in FindObjectsOfType(typeof(PlayerManager), true))
         {
             if(item.playerType==PlayerType.KILLER){
                 item.gameObject.SetActive(true);

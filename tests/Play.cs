@@ -32,7 +32,8 @@ static class Play
     }
 
     // A round of the local player ("Player") and the other clients named, each named after its
-    // client, with the killer given; the others take their spawn points and the role card shows.
+    // client, with the killer given; the others take their spawn points, and the role card and the
+    // timer show: the round loads 7 s after the last ready, the card 2 s later.
     public static void Round(string killer, params string[] others)
     {
         var id = Room();
@@ -42,7 +43,7 @@ static class Play
         foreach (var p in others.Append("Player")) Do($"call {p} CmdChangeType " + (p == killer ? "KILLER" : "INNOCENT"));
         Do("wait 8");
         for (int i = 0; i < others.Length; i++) Do($"call {others[i]} StartPos " + (others[i] == killer ? "Killer_point" : "Innocent_point" + (i + 1)));
-        Do("wait 2.1");
+        Do("wait 1.1");
     }
 
     public static GameObject Find(string name)
