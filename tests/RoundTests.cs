@@ -97,10 +97,13 @@ public class RoundTests
     public void VictimSeesTheDeadSceneThenTheDeadScreen()
     {
         Round("B", "B");
+        Do("call B CmdAttackAnim", "wait 0.1");
+        Assert.Equal("IsAttack", Child(Client("B"), "killer_anim").GetComponent<Animator>().trigger);
+        Assert.Equal("knife", Client("B").GetComponent<AudioSource>().played.name);
         Do("call Player CmdTakeDead", "wait 0.1");
         Assert.True(Child(Local, "dead_scene").activeSelf);
         Assert.False(Client("B").gameObject.activeSelf);
-        Assert.False(Local.GetComponent<Movement>().enabled);
+        Assert.False(Local.GetComponent<Movement>().enabled || Local.GetComponent<CharacterController>().enabled);
         Do("wait 0.9");
         Assert.Equal("scream", Local.GetComponent<AudioSource>().played.name);
         Assert.Equal("IsKill", Child(Local, "killer_dead_scene").GetComponent<Animator>().trigger);

@@ -122,11 +122,8 @@ namespace UnityEngine
             else foreach (var g in Tree()) g.StopCoroutines();
         }
 
-        public bool CompareTag(string tag) { return this.tag == tag; }
-
         public T GetComponent<T>() { return components.OfType<T>().FirstOrDefault(); }
         public Component GetComponent(Type type) { return components.FirstOrDefault(type.IsInstanceOfType); }
-        public T GetComponentInParent<T>() { return transform.GetComponentInParent<T>(); }
         public T[] GetComponentsInChildren<T>() { return transform.GetComponentsInChildren<T>(); }
 
         public T AddComponent<T>() where T : Component
@@ -163,7 +160,7 @@ namespace UnityEngine
         public GameObject gameObject { get { return owner; } }
         public Transform transform { get { return owner.transform; } }
         public string tag { get { return owner.tag; } set { owner.tag = value; } }
-        public bool CompareTag(string tag) { return owner.CompareTag(tag); }
+        public bool CompareTag(string tag) { return owner.tag == tag; }
         public T GetComponent<T>() { return owner.GetComponent<T>(); }
 
         public T GetComponentInParent<T>()
