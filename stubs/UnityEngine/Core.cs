@@ -41,11 +41,10 @@ namespace UnityEngine
 
         // Copies the original's whole hierarchy into the current scene; references inside the copy
         // point to the copy, references outside it (assets, scene objects) stay.
-        public static T Instantiate<T>(T original) where T : Object
+        public static GameObject Instantiate(GameObject original)
         {
             var map = new Dictionary<object, object>();
-            var go = original as GameObject ?? ((Component)(Object)original).gameObject;
-            foreach (var g in go.Tree())
+            foreach (var g in original.Tree())
             {
                 map[g] = g.MemberwiseClone();
                 foreach (var c in g.components) map[c] = c.MemberwiseClone();
@@ -75,10 +74,10 @@ namespace UnityEngine
                 g.asset = false;
                 Engine.objects.Add(g);
             }
-            var root = (GameObject)map[go];
+            var root = (GameObject)map[original];
             root.transform.parent = null;
             Engine.WakeAll();
-            return (T)map[original];
+            return root;
         }
 
         public static Object[] FindObjectsOfType(Type type, bool includeInactive = false)
