@@ -76,7 +76,7 @@ namespace UnityEngine
             }
             var root = (GameObject)map[original];
             root.transform.parent = null;
-            Engine.WakeAll();
+            Engine.Wake(root);
             return root;
         }
 
@@ -117,7 +117,7 @@ namespace UnityEngine
         {
             if (activeSelf == value) return;
             activeSelf = value;
-            if (value) Engine.WakeAll();
+            if (value) Engine.Wake(this);
             else foreach (var g in Tree()) g.StopCoroutines();
         }
 
@@ -136,7 +136,7 @@ namespace UnityEngine
                 if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>) && f.GetValue(c) == null) f.SetValue(c, Activator.CreateInstance(f.FieldType));
             }
             components.Add(c);
-            Engine.WakeAll();
+            Engine.Wake(this);
             return c;
         }
 

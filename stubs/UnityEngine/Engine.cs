@@ -58,10 +58,11 @@ namespace UnityEngine
             foreach (var b in go.components.OfType<MonoBehaviour>().ToList()) Send(b, name, args);
         }
 
-        internal static void WakeAll()
+        // Awake, once, for each component of the active objects in this hierarchy that is in the scene.
+        internal static void Wake(GameObject root)
         {
-            if (building) return;
-            foreach (var g in objects.ToList())
+            if (building || root.asset) return;
+            foreach (var g in root.Tree().ToList())
                 if (!g.destroyed && g.activeInHierarchy)
                     foreach (var c in g.components.ToList())
                         if (!c.awoken)
@@ -76,7 +77,7 @@ namespace UnityEngine
             building = true;
             try { scene(); }
             finally { building = false; }
-            WakeAll();
+            foreach (var g in objects.Where(g => g.transform.parent == null).ToList()) Wake(g);
         }
 
         internal static bool Step(MonoBehaviour.Routine r)
