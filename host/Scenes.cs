@@ -142,8 +142,8 @@ public static partial class Host
         var lobby = Obj("model_lobby", player);
         var models = Row("player_model", lobby, 0, false);
         var canvases = models.Select((m, i) => Obj("player_canvas" + i, m, 0, 2.2f)).ToArray();
-        foreach (var (m, i) in models.Select((m, i) => (m, i)))
-            With<SpawnEffet>(Add<Renderer>(Obj("model_mesh" + i, m), "material", materials[i]).gameObject);
+        for (int i = 0; i < models.Length; i++)
+            With<SpawnEffet>(Add<Renderer>(Obj("model_mesh" + i, models[i]), "material", materials[i]).gameObject);
 
         var innocent = Obj("Innocent", player, active: false);
         var innocentMesh = With<Animator>(With<Renderer>(Obj("innocent_mesh", innocent)));
