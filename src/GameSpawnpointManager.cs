@@ -23,10 +23,10 @@ public class GameSpawnpointManager : MonoBehaviour //This script use for spawnpo
             cam_ingame.gameObject.SetActive(false);
         }
 
-        if(localPlayer.playerType==PlayerType.INNOCENT){
+        if(localPlayer!=null && localPlayer.playerType==PlayerType.INNOCENT){
             localPlayer.StartPos(getInnocentSpawn(localPlayer.index));
         }
-        if(localPlayer.playerType==PlayerType.KILLER){
+        if(localPlayer!=null && localPlayer.playerType==PlayerType.KILLER){
             localPlayer.StartPos(Killer_point);
         }
 

@@ -27,7 +27,7 @@ public class IngameManager : NetworkBehaviour
         if(!isLocalPlayer){
             if(GetComponent<PlayerManager>().playerType==PlayerType.INNOCENT){
                 Innocent.SetActive(true);
-                if(PlayerManager.localPlayer.playerType==PlayerType.INNOCENT){
+                if(PlayerManager.localPlayer!=null && PlayerManager.localPlayer.playerType==PlayerType.INNOCENT){
                     ui_name.text = GetComponent<PlayerManager>().player_name;
                     ui_name.gameObject.SetActive(true);
                 }

@@ -86,7 +86,7 @@ public class Matchmaker : NetworkBehaviour
         {
             if(matches[i].room_id == _matchID){
                 int playerIndex = matches[i].players.IndexOf(player);
-                if(matches[i].players.Count > playerIndex){
+                if(playerIndex >= 0 && matches[i].players.Count > playerIndex){
                     matches[i].players.RemoveAt(playerIndex);
                 }
                 if(matches[i].players.Count == 0){

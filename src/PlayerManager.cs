@@ -116,7 +116,7 @@ public class PlayerManager : NetworkBehaviour
         }
     }
 
-    [ClientRpc]
+    [TargetRpc]
     void TargetHostGame(bool success,string _room_name,string _matchID){
         if(success){
             room_name = _room_name;
@@ -134,7 +134,6 @@ public class PlayerManager : NetworkBehaviour
 
     [Command]
     void CmdJoinGame(string _matchID){
-        matchID = _matchID;
         foreach(Match x in Matchmaker.Instance.matches){
             if(x.room_id == _matchID){
                 room_name = x.room_name;
@@ -145,6 +144,7 @@ public class PlayerManager : NetworkBehaviour
         
         if(Matchmaker.Instance.Joingame(_matchID,this)){
             print("Joined.");
+            matchID = _matchID;
             networkMatch.matchId = _matchID.ToGuid();
         
             networkMatch.name = room_name;
@@ -155,7 +155,7 @@ public class PlayerManager : NetworkBehaviour
         }
     }
 
-    [ClientRpc]
+    [TargetRpc]
     void TargetJoinGame(bool success,string _room_name,string _matchID,int _index){
         if (success)
         {
@@ -208,7 +208,7 @@ public class PlayerManager : NetworkBehaviour
         
         }
 
-        PlayerManager[] players = GameObject.FindObjectsOfType<PlayerManager>();
+        PlayerManager[] players = Array.FindAll(GameObject.FindObjectsOfType<PlayerManager>(), x => x.matchID == _matchID);
         bool allready = true;
         foreach (PlayerManager x in players)
         {

@@ -29,7 +29,7 @@ public class UI_ingame_manager : MonoBehaviour
     {
         audio_s = GetComponent<AudioSource>();
         //Determinar a imagem do status do player
-        if(PlayerManager.localPlayer.playerType == PlayerType.INNOCENT)
+        if(PlayerManager.localPlayer != null && PlayerManager.localPlayer.playerType == PlayerType.INNOCENT)
         {
             status.color = Innocent_color;
             status.sprite = innocent;

@@ -44,6 +44,7 @@ public class cam_spectator : MonoBehaviour
     }
 
     public void ChangeLeft(){
+        if(players.Count == 0) return;
         index--;
         if(index < 0){
             index = players.Count - 1;
@@ -52,6 +53,7 @@ public class cam_spectator : MonoBehaviour
     }
 
     public void ChangeRight(){
+        if(players.Count == 0) return;
         index++;
         if(index >= players.Count){
             index = 0;

@@ -55,7 +55,11 @@ public class LobbyTests
     public void JoinTakesTheNextIndexAndRefusesUnknownAndFullRooms()
     {
         Launch();
-        Do("wait 5", "type room_id ZZZZZ", "call UIManager JoinRoom", "wait 1");
+        Do("wait 5", "connect G", "connect H", "wait 0.1", "call G HostGame Elsewhere");
+        Do($"call H JoinGame {Client("G").matchID}", "wait 1");
+        Assert.Equal("Menu", SceneManager.current);
+        Assert.Contains("H gets TargetJoinGame(True, Elsewhere", output.ToString());
+        Do("type room_id ZZZZZ", "call UIManager JoinRoom", "wait 1");
         Assert.Contains("match ID not exist.", output.ToString());
         Assert.Equal("Menu", SceneManager.current);
 
@@ -68,6 +72,8 @@ public class LobbyTests
         Assert.Equal(5, match.players.Count);
         Assert.DoesNotContain(Client("F"), match.players);
         Assert.Equal(default, Client("F").GetComponent<NetworkMatch>().matchId);
+        Do("call LobbyUIToStart Ready", $"call B CmdReady {id}", $"call C CmdReady {id}", $"call D CmdReady {id}", $"call E CmdReady {id}", "wait 0.1");
+        Assert.True(Find("count_down").activeSelf);
         NoErrors();
     }
 
@@ -92,12 +98,12 @@ public class LobbyTests
         NoErrors();
     }
 
-    // Job 7, and a started game refusing a join.
+    // Job 7, with another match beside it, and a started game refusing a join.
     [Fact]
     public void AllReadyCountsDownToTheRoundWithOneKiller()
     {
         var id = Room();
-        Do("connect B", "wait 0.1", $"call B JoinGame {id}", "wait 0.1", "call LobbyUIToStart Ready", "wait 0.1");
+        Do("connect X", "wait 0.1", "call X HostGame Elsewhere", "connect B", "wait 0.1", $"call B JoinGame {id}", "wait 0.1", "call LobbyUIToStart Ready", "wait 0.1");
         var local = PlayerManager.localPlayer;
         Assert.True(local.Ready);
         Assert.Equal("Ready", Child(local, "text_ready0").GetComponent<Text>().text);
@@ -115,7 +121,9 @@ public class LobbyTests
         Assert.True(Find("background").activeSelf);
         Do("wait 1");
         Assert.Equal("level_2", SceneManager.current);
-        Assert.Single(new[] { local, Client("B") }, p => p.playerType == PlayerType.KILLER);
+        var toB = output.ToString().Split('\n').Last(l => l.StartsWith("B gets setPlayerType"));
+        Assert.NotEqual(local.playerType == PlayerType.KILLER, toB.Contains("KILLER"));
+        Assert.DoesNotContain("X gets setPlayerType", output.ToString());
 
         Do("connect C", "wait 0.1", $"call C JoinGame {id}", "wait 0.1");
         Assert.Equal(2, Matchmaker.Instance.matches.Single(m => m.room_id == id).players.Count);

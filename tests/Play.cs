@@ -15,6 +15,7 @@ static class Play
     public static void Launch(params string[] args)
     {
         Console.SetOut(output = new StringWriter());
+        PlayerManager.localPlayer = null; // a new process has none yet
         Host.Launch(args);
     }
 

@@ -64,7 +64,7 @@ public class RoundTests
     {
         Round("B", "B");
         var panel = Find("door").transform;
-        Do("key F", "wait 0.1");
+        Do("call B StartPos Innocent_point0", "key F", "wait 0.1");
         Assert.True(panel.position.z > 3.4f);
         Do("key F", "wait 0.1");
         Assert.Equal(3, panel.position.z, 2);

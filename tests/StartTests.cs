@@ -2,6 +2,7 @@ using System.Linq;
 using Mirror;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 using static Play;
 
@@ -22,7 +23,8 @@ public class StartTests
         NoErrors();
     }
 
-    // Job 2: -batchmode starts the dedicated server, which spawns the Matchmaker.
+    // Job 2: -batchmode starts the dedicated server, which spawns the Matchmaker; with no local
+    // player of its own, it still sets up the round for the clients' players.
     [Fact]
     public void BatchModeStartsServerAndSpawnsMatchmaker()
     {
@@ -32,6 +34,9 @@ public class StartTests
         Assert.True(NetworkServer.active);
         Assert.Single(Object.FindObjectsOfType<Matchmaker>());
         Assert.Empty(Object.FindObjectsOfType<PlayerManager>());
+
+        Do("connect B", "wait 0.1", "call B HostGame Den", "call ServerNetworkManager ServerChangeScene level_2", "wait 0.1");
+        Assert.Equal("player_icon0", Get<Image>("icon").sprite.name);
         NoErrors();
     }
 }

@@ -1,9 +1,12 @@
 // Stand-in for the Mirror networking library in host mode: one process is the server and the local
-// client at once. Commands and RPCs are plain method calls; the attributes only mark them.
+// client at once. Commands are plain method calls. An RPC runs where Mirror would deliver it: a
+// ClientRpc on every client, so here unless this process is the server alone; a TargetRpc on its
+// owner's client alone, so here for the local player, while one to another client is printed.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using HarmonyLib;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -22,6 +25,25 @@ namespace Mirror
         object[] synced;
 
         public bool isLocalPlayer { get; internal set; }
+        internal string owner;
+
+        static NetworkBehaviour()
+        {
+            var harmony = new Harmony("Mirror");
+            foreach (var m in typeof(NetworkBehaviour).Assembly.GetTypes().SelectMany(t => t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)))
+            {
+                if (m.IsDefined(typeof(ClientRpcAttribute))) harmony.Patch(m, new HarmonyMethod(typeof(NetworkBehaviour).GetMethod(nameof(ToClients), BindingFlags.Static | BindingFlags.NonPublic)));
+                if (m.IsDefined(typeof(TargetRpcAttribute))) harmony.Patch(m, new HarmonyMethod(typeof(NetworkBehaviour).GetMethod(nameof(ToOwner), BindingFlags.Static | BindingFlags.NonPublic)));
+            }
+        }
+
+        static bool ToClients() { return NetworkManager.singleton.client != null; }
+
+        static bool ToOwner(NetworkBehaviour __instance, MethodBase __originalMethod, object[] __args)
+        {
+            if (!__instance.isLocalPlayer) Debug.Log(__instance.owner + " gets " + __originalMethod.Name + "(" + string.Join(", ", __args) + ")");
+            return __instance.isLocalPlayer;
+        }
 
         // Each frame the SyncVars are compared with their last values and the hook gets (old, new),
         // as a client does when the server's new value arrives. The values an object starts with
@@ -69,7 +91,7 @@ namespace Mirror
         public static NetworkManager singleton;
         public GameObject playerPrefab;
         public string onlineScene;
-        NetworkConnectionToClient client;
+        internal NetworkConnectionToClient client;
 
         void Awake()
         {
@@ -114,7 +136,7 @@ namespace Mirror
         {
             var player = Instantiate(playerPrefab);
             player.name = name;
-            foreach (var b in player.components.OfType<NetworkBehaviour>()) b.isLocalPlayer = local;
+            foreach (var b in player.components.OfType<NetworkBehaviour>()) (b.isLocalPlayer, b.owner) = (local, name);
             return player;
         }
     }
