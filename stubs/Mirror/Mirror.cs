@@ -32,8 +32,8 @@ namespace Mirror
             var harmony = new Harmony("Mirror");
             foreach (var m in typeof(NetworkBehaviour).Assembly.GetTypes().SelectMany(t => t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)))
             {
-                if (m.IsDefined(typeof(ClientRpcAttribute))) harmony.Patch(m, new HarmonyMethod(typeof(NetworkBehaviour).GetMethod(nameof(ToClients), BindingFlags.Static | BindingFlags.NonPublic)));
-                if (m.IsDefined(typeof(TargetRpcAttribute))) harmony.Patch(m, new HarmonyMethod(typeof(NetworkBehaviour).GetMethod(nameof(ToOwner), BindingFlags.Static | BindingFlags.NonPublic)));
+                if (m.IsDefined(typeof(ClientRpcAttribute))) harmony.Patch(m, new HarmonyMethod(typeof(NetworkBehaviour), nameof(ToClients)));
+                if (m.IsDefined(typeof(TargetRpcAttribute))) harmony.Patch(m, new HarmonyMethod(typeof(NetworkBehaviour), nameof(ToOwner)));
             }
         }
 
