@@ -35,7 +35,7 @@ public class DeadSystem : NetworkBehaviour //This class inherits from Networkbeh
                 dead_scene.SetActive(true); //show the dead scene to localplayer
                 audioSource.Stop();
                 //find killer
-                PlayerManager[] players = (PlayerManager[])FindObjectsOfType(typeof(PlayerManager));
+                PlayerManager[] players = FindObjectsOfType<PlayerManager>();
                 foreach (var x in players)
                 {
                     if(x.playerType == PlayerType.KILLER){
@@ -48,7 +48,7 @@ public class DeadSystem : NetworkBehaviour //This class inherits from Networkbeh
             }
             
             //Find Status panel prefab
-            player_status [] player_Statuss = (player_status[])FindObjectsOfType(typeof(player_status));
+            player_status [] player_Statuss = FindObjectsOfType<player_status>();
             foreach (var i in player_Statuss)
             {
                 if(i.index_player==GetComponent<PlayerManager>().index){

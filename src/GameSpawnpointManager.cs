@@ -30,13 +30,13 @@ public class GameSpawnpointManager : MonoBehaviour //This script use for spawnpo
             localPlayer.StartPos(Killer_point);
         }
 
-        IngameManager[] ingames = (IngameManager[])FindObjectsOfType(typeof(IngameManager));
+        IngameManager[] ingames = FindObjectsOfType<IngameManager>();
         foreach (var item in ingames)
         {
             item.setUpIngame();
         }
 
-        PlayerManager[] players = (PlayerManager[])FindObjectsOfType(typeof(PlayerManager));
+        PlayerManager[] players = FindObjectsOfType<PlayerManager>();
         foreach (var x in players)
         {
             if(x.playerType==PlayerType.INNOCENT){

@@ -16,7 +16,7 @@ public class cam_spectator : MonoBehaviour
     {
         //list up all players
 
-        PlayerManager[] playerList = (PlayerManager[])FindObjectsOfType(typeof(PlayerManager));
+        PlayerManager[] playerList = FindObjectsOfType<PlayerManager>();
         foreach (var item in playerList)
         {
             if(item.playerType==PlayerType.INNOCENT && !item.isLocalPlayer){
