@@ -24,7 +24,7 @@ public class LobbyUIToStart : MonoBehaviour
     void Start()
     {
         local = PlayerManager.localPlayer;
-        Room_id.text=local.matchID.ToString();
+        Room_id.text=local.matchID;
     }
 
     public void Ready(){

@@ -31,12 +31,12 @@ public class UIManager : MonoBehaviour
     public void CreateRoom()
     {
         // Needs PlayerManager.localPlayer to exist before the button is used.
-        PlayerManager.localPlayer.HostGame(room_name.text.ToString());
+        PlayerManager.localPlayer.HostGame(room_name.text);
     }
 
     public void JoinRoom()
     {
-        PlayerManager.localPlayer.JoinGame(room_id.text.ToString());
+        PlayerManager.localPlayer.JoinGame(room_id.text);
     }
 
     public void OnChangeName(string name)
