@@ -48,8 +48,8 @@ public class DeadSystem : NetworkBehaviour //This class inherits from Networkbeh
             }
             
             //Find Status panel prefab
-            player_status [] player_Statuss = FindObjectsOfType<player_status>();
-            foreach (var i in player_Statuss)
+            player_status [] player_statuses = FindObjectsOfType<player_status>();
+            foreach (var i in player_statuses)
             {
                 if(i.index_player==GetComponent<PlayerManager>().index){
                     i.setStatusDead(); //Update innocent status to dead sign

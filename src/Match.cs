@@ -9,8 +9,8 @@ public static class MatchExtension{
     public static Guid ToGuid(this string id){
         System.Security.Cryptography.MD5 provider = System.Security.Cryptography.MD5.Create();
         byte[] inputBytes = System.Text.Encoding.Default.GetBytes(id);
-        byte[] hasbytes = provider.ComputeHash(inputBytes);
-        return new Guid(hasbytes);
+        byte[] hashBytes = provider.ComputeHash(inputBytes);
+        return new Guid(hashBytes);
     }
 }
 

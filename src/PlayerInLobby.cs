@@ -37,10 +37,9 @@ public class PlayerInLobby : NetworkBehaviour
         }
         if (isLocalPlayer)
         {
-            // This local shadows the component's transform, hence this.transform below.
-            Transform transform = LobbySpawnPointmanager.instance.getSpawnPoint(index);
-            this.transform.position = transform.position;
-            this.transform.rotation = transform.rotation;
+            Transform spawnPoint = LobbySpawnPointmanager.instance.getSpawnPoint(index);
+            transform.position = spawnPoint.position;
+            transform.rotation = spawnPoint.rotation;
         }
         StartCoroutine(run_shader_spawn(index));
     }

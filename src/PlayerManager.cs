@@ -97,8 +97,7 @@ public class PlayerManager : NetworkBehaviour
 
     public void HostGame(string room_name)
     {
-        string matchID = Matchmaker.GetRandomMatchID();
-        CmdHostGame(room_name,matchID);
+        CmdHostGame(room_name,Matchmaker.GetRandomMatchID());
     }
 
     [Command]
@@ -291,16 +290,16 @@ public class PlayerManager : NetworkBehaviour
 
     public void WinMissSignal() {
         if (isLocalPlayer && playerType == PlayerType.KILLER) {
-            PlayerManager[] m = FindObjectsOfType<PlayerManager>();
-            int cnt = 0;
+            PlayerManager[] players = FindObjectsOfType<PlayerManager>();
+            int winCnt = 0;
             int deadCnt = 0;
-            foreach (PlayerManager p in m)
+            foreach (PlayerManager p in players)
             {
                 if (p.playerType == PlayerType.INNOCENT)
                 {
                     if (p.Iswin)
                     {
-                        cnt++;
+                        winCnt++;
                     }
                     if (p.GetComponent<DeadSystem>().IsDead)
                     {
@@ -309,13 +308,13 @@ public class PlayerManager : NetworkBehaviour
 
                 }
             }
-            if (cnt + deadCnt == m.Length -1&&cnt!=0)
+            if (winCnt + deadCnt == players.Length -1&&winCnt!=0)
             {
                 UI_ingame_manager.instance.KillerMiss();
             }
             
 
-            if (deadCnt == m.Length - 1)
+            if (deadCnt == players.Length - 1)
             {
                 UI_ingame_manager.instance.KillerWin();
             }
