@@ -80,7 +80,7 @@ public class Matchmaker : NetworkBehaviour
     }
 
     // This function is use for disconnect player from match and if matc is 0 would be destroyed
-    public void PlayerDiconnect(PlayerManager player, string _matchID){
+    public void PlayerDisconnect(PlayerManager player, string _matchID){
         for (int i = 0; i < matches.Count; i++)
         {
             if(matches[i].room_id == _matchID){

@@ -333,6 +333,6 @@ public class PlayerManager : NetworkBehaviour
     }
 
     void Disconnect(){
-        Matchmaker.Instance.PlayerDiconnect(this,matchID);
+        Matchmaker.Instance.PlayerDisconnect(this,matchID);
     }
 }

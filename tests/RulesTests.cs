@@ -22,9 +22,9 @@ public class RulesTests
         matchmaker.matches[1].StartGameSet();
         Assert.False(matchmaker.Joingame("CD456", p[4]));
 
-        matchmaker.PlayerDiconnect(p[1], "AB123");
+        matchmaker.PlayerDisconnect(p[1], "AB123");
         Assert.Equal(new[] { p[0], p[2], p[3], p[4] }, matchmaker.matches[0].players);
-        matchmaker.PlayerDiconnect(p[5], "CD456");
+        matchmaker.PlayerDisconnect(p[5], "CD456");
         Assert.Single(matchmaker.matches);
         Assert.Equal(new[] { "AB123" }, matchmaker.matchIDs);
     }
