@@ -7,7 +7,7 @@ using UnityEngine.UI;
 using Xunit;
 using static Play;
 
-// Jobs 3 to 8: menu and lobby, driven through the host's commands.
+// Menu and lobby, driven through the host's commands.
 public class LobbyTests
 {
     static string Field() { return Get<InputField>("player_name").text; }
@@ -77,7 +77,7 @@ public class LobbyTests
         NoErrors();
     }
 
-    // Job 6: the local model for index 0 on its spawn point, canvas hidden 0.5 s, sound, dissolve.
+    // The local model for index 0 on its spawn point, canvas hidden 0.5 s, sound, dissolve.
     [Fact]
     public void LobbyShowsTheLocalModelOnItsSpawnPoint()
     {
@@ -98,7 +98,7 @@ public class LobbyTests
         NoErrors();
     }
 
-    // Job 7, with another match beside it, and a started game refusing a join.
+    // All ready, with another match beside it, and a started game refusing a join.
     [Fact]
     public void AllReadyCountsDownToTheRoundWithOneKiller()
     {

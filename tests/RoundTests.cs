@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 using static Play;
 
-// Jobs 9 to 19: the round, driven through the host's commands; other clients' moves are their calls.
+// The round, driven through the host's commands; other clients' moves are their calls.
 public class RoundTests
 {
     static PlayerManager Local { get { return PlayerManager.localPlayer; } }
@@ -73,7 +73,7 @@ public class RoundTests
         NoErrors();
     }
 
-    // Jobs 13 and 16: a touch without a swing kills nobody, a swing that touches kills; KillerWin.
+    // A touch without a swing kills nobody, a swing that touches kills; KillerWin.
     [Fact]
     public void KillersSwingThatTouchesAnInnocentKillsIt()
     {
@@ -172,7 +172,7 @@ public class RoundTests
         NoErrors();
     }
 
-    // Job 19: the killer's loop sound moves on, Background survives, labels face the camera.
+    // The killer's loop sound moves on, Background survives, labels face the camera.
     [Fact]
     public void AmbienceKeepsPlayingAndLabelsFaceTheCamera()
     {

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 using static Play;
 
-// The rules that the jobs rest on, without scenes.
+// The rules that the round and lobby rest on, without scenes.
 public class RulesTests
 {
     [Fact]
@@ -78,7 +78,7 @@ public class RulesTests
         Assert.Equal(1, panel.transform.position.z, 2);
     }
 
-    // Job 20: a room entry shows the match's name and how many players it holds.
+    // A room entry shows the match's name and how many players it holds.
     [Fact]
     public void RoomEntryShowsNameAndPlayerCount()
     {

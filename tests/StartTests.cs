@@ -8,7 +8,7 @@ using static Play;
 
 public class StartTests
 {
-    // Job 1: the intro plays its duration plus 1 s, then the client connects and reaches the menu.
+    // The intro plays its duration plus 1 s, then the client connects and reaches the menu.
     [Fact]
     public void ClientPlaysIntroThenReachesMenuWithLocalPlayer()
     {
@@ -23,7 +23,7 @@ public class StartTests
         NoErrors();
     }
 
-    // Job 2: -batchmode starts the dedicated server, which spawns the Matchmaker; with no local
+    // -batchmode starts the dedicated server, which spawns the Matchmaker; with no local
     // player of its own, it still sets up the round for the clients' players.
     [Fact]
     public void BatchModeStartsServerAndSpawnsMatchmaker()
