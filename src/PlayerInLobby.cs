@@ -79,10 +79,10 @@ public class PlayerInLobby : NetworkBehaviour
         yield return new WaitForSeconds(0.5f);
         player_canvas[index].SetActive(true);
         audio_s.PlayOneShot(spawn);
-        SpawnEffet[] renderers = player_models[index].GetComponentsInChildren<SpawnEffet>();
-        foreach (SpawnEffet renderer in renderers)
+        SpawnEffet[] effects = player_models[index].GetComponentsInChildren<SpawnEffet>();
+        foreach (SpawnEffet effect in effects)
         {
-            renderer.SpawnEffectRun();
+            effect.SpawnEffectRun();
             // Starts one child's spawn effect per frame.
             yield return null;
         }
