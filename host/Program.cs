@@ -6,7 +6,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using System.Reflection;
 using Mirror;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -82,13 +81,8 @@ public static partial class Host
         var named = clients.Where(c => c.Key == name).Select(c => c.Value);
         if (name == "Player" && PlayerManager.localPlayer != null) named = named.Append(PlayerManager.localPlayer.gameObject);
         return named.Concat(Engine.objects.Where(g => g.name == name))
-            .FirstOrDefault(g => g.activeInHierarchy && !g.destroyed && g.components.Any(c => holds.IsInstanceOfType(c) && (method == null || Method(c, method) != null)))
+            .FirstOrDefault(g => g.activeInHierarchy && !g.destroyed && g.components.Any(c => holds.IsInstanceOfType(c) && (method == null || Engine.Method(c.GetType(), method) != null)))
             ?? throw new Exception("no active " + name + " with " + (method ?? holds.Name));
-    }
-
-    static MethodInfo Method(Component c, string name)
-    {
-        return c.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
     }
 
     // Calls METHOD on the component that has it: a button, a field's edit handler, or another
@@ -96,8 +90,8 @@ public static partial class Host
     // else it is parsed to the parameter's type; a missing text is empty.
     static void Call(string name, string method, string[] args)
     {
-        var c = Find(name, typeof(Component), method).components.First(x => Method(x, method) != null);
-        var m = Method(c, method);
+        var c = Find(name, typeof(Component), method).components.First(x => Engine.Method(x.GetType(), method) != null);
+        var m = Engine.Method(c.GetType(), method);
         m.Invoke(c, m.GetParameters().Select((p, i) => Arg(i < args.Length ? args[i] : "", p.ParameterType)).ToArray());
     }
 
